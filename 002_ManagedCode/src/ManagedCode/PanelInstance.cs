@@ -1,0 +1,7 @@
+namespace VistaFX
+{
+	public class PanelInstance
+	{
+		public static readonly NotificationPanel thePanel = new NotificationPanel();
+	}
+}
