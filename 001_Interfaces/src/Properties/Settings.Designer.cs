@@ -334,5 +334,248 @@ namespace SyriVel.Properties
         {
             get { return (string)this["htmlSignupError"]; }
         }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("admin")]
+        public string httpusername
+        {
+            get { return (string)this["httpusername"]; }
+            set { this["httpusername"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("admin")]
+        public string httppassword
+        {
+            get { return (string)this["httppassword"]; }
+            set { this["httppassword"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("10.0.0.138")]
+        public string lanipaddress
+        {
+            get { return (string)this["lanipaddress"]; }
+            set { this["lanipaddress"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("10.0.0.138")]
+        public string lanipgateway
+        {
+            get { return (string)this["lanipgateway"]; }
+            set { this["lanipgateway"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("255.255.255.0")]
+        public string lanipmask
+        {
+            get { return (string)this["lanipmask"]; }
+            set { this["lanipmask"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string storedimei
+        {
+            get { return (string)this["storedimei"]; }
+            set { this["storedimei"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string storedimsi
+        {
+            get { return (string)this["storedimsi"]; }
+            set { this["storedimsi"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("eltera.calsazo")]
+        public string APN
+        {
+            get { return (string)this["APN"]; }
+            set { this["APN"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string ssid
+        {
+            get { return (string)this["ssid"]; }
+            set { this["ssid"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string serialnumber
+        {
+            get { return (string)this["serialnumber"]; }
+            set { this["serialnumber"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string authentication
+        {
+            get { return (string)this["authentication"]; }
+            set { this["authentication"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string encryption
+        {
+            get { return (string)this["encryption"]; }
+            set { this["encryption"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string devicename
+        {
+            get { return (string)this["devicename"]; }
+            set { this["devicename"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string devicemodel
+        {
+            get { return (string)this["devicemodel"]; }
+            set { this["devicemodel"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string softwareversion
+        {
+            get { return (string)this["softwareversion"]; }
+            set { this["softwareversion"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("http://www.calsazo.example/")]
+        public string homepage
+        {
+            get { return (string)this["homepage"]; }
+            set { this["homepage"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("http://www.sensis.com.au/")]
+        public string searchpage
+        {
+            get { return (string)this["searchpage"]; }
+            set { this["searchpage"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("http://calsazo.custhelp.example/cgi-bin/calsazo.cfg/php/enduser/cci/wireless.php")]
+        public string feedbackpage
+        {
+            get { return (string)this["feedbackpage"]; }
+            set { this["feedbackpage"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("http://www.calsazo.example/internet/help/")]
+        public string helppage
+        {
+            get { return (string)this["helppage"]; }
+            set { this["helppage"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string networkname
+        {
+            get { return (string)this["networkname"]; }
+            set { this["networkname"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string countrycode
+        {
+            get { return (string)this["countrycode"]; }
+            set { this["countrycode"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string networkcode
+        {
+            get { return (string)this["networkcode"]; }
+            set { this["networkcode"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string modulename
+        {
+            get { return (string)this["modulename"]; }
+            set { this["modulename"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string modulemodel
+        {
+            get { return (string)this["modulemodel"]; }
+            set { this["modulemodel"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("")]
+        public string firmwareversion
+        {
+            get { return (string)this["firmwareversion"]; }
+            set { this["firmwareversion"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("admin")]
+        public string telnetusername
+        {
+            get { return (string)this["telnetusername"]; }
+            set { this["telnetusername"] = value; }
+        }
+
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("admin")]
+        public string telnetpassword
+        {
+            get { return (string)this["telnetpassword"]; }
+            set { this["telnetpassword"] = value; }
+        }
     }
 }
