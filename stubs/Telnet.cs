@@ -63,7 +63,7 @@ namespace nsoftware.IPWorks
                     byte[] data = Encoding.ASCII.GetBytes(value);
                     _client.GetStream().Write(data, 0, data.Length);
                 }
-                catch (Exception ex) when (ex is IOException || ex is InvalidOperationException || ex is NullReferenceException)
+                catch (Exception ex) when (ex is IOException || ex is InvalidOperationException || ex is ObjectDisposedException)
                 {
                     if (OnError != null) { OnError(this, new TelnetErrorEventArgs(ex.Message)); }
                 }

@@ -31,6 +31,14 @@ namespace SyriVel.Tests
             device.OnErrorChanged += delegate(object sender, ErrorEventArgs e) { lock (_errors) { _errors.Add(e.Error); } };
         }
 
+        private void AssertErrorThenNone(Error error)
+        {
+            Start();
+            StandIn.WaitFor(() => _errors.Count > 0 && _states.Count > 1);
+            Assert.Equal(error, _errors[0]);
+            Assert.Equal("NetworkFound None", string.Join(" ", _states.Take(2)));
+        }
+
         [Fact]
         public void KnownDeviceIsReadyWithTheStandInsValues()
         {
@@ -101,10 +109,7 @@ namespace SyriVel.Tests
         {
             using (new StandIn("127.0.0.34", true))
             {
-                Start();
-                StandIn.WaitFor(() => _errors.Count > 0 && _states.Count > 1);
-                Assert.Equal(Error.SimError, _errors[0]);
-                Assert.Equal("NetworkFound None", string.Join(" ", _states.Take(2)));
+                AssertErrorThenNone(Error.SimError);
             }
         }
 
@@ -114,11 +119,8 @@ namespace SyriVel.Tests
             using (new StandIn("127.0.0.35"))
             {
                 Settings.Default.lanipaddress = "127.0.0.36"; // Nothing answers there.
-                Start();
-                StandIn.WaitFor(() => _errors.Count > 0 && _states.Count > 1);
                 // The code tells DeviceNotFound by Windows' wording of the failure; Mono's wording gives DeviceError.
-                Assert.Equal(Error.DeviceError, _errors[0]);
-                Assert.Equal("NetworkFound None", string.Join(" ", _states.Take(2)));
+                AssertErrorThenNone(Error.DeviceError);
             }
         }
 
