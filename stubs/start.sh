@@ -14,7 +14,9 @@ dir=${XDG_DATA_HOME:-~/.local/share}/SyriVel/SyriVel.exe_Url_$(printf '%s' "file
 mkdir -p "$dir"
 {
     echo '<?xml version="1.0" encoding="utf-8"?>'
-    echo '<configuration><userSettings><SyriVel.Properties.Settings>'
+    echo '<configuration><configSections><sectionGroup name="userSettings" type="System.Configuration.UserSettingsGroup, System">'
+    echo '<section name="SyriVel.Properties.Settings" type="System.Configuration.ClientSettingsSection, System" /></sectionGroup></configSections>'
+    echo '<userSettings><SyriVel.Properties.Settings>'
     awk '/UserScopedSetting/ { user = 1 } /DefaultSettingValue/ { split($0, q, "\""); value = q[2] }
         /public / && user { print "<setting name=\"" $3 "\" serializeAs=\"String\"><value>" value "</value></setting>"; user = 0 }' \
         001_Interfaces/src/Properties/Settings.Designer.cs |
