@@ -31,6 +31,11 @@ namespace SyriVel.Tests
             device.OnErrorChanged += delegate(object sender, ErrorEventArgs e) { lock (_errors) { _errors.Add(e.Error); } };
         }
 
+        private static void WaitForTelnetLogin(IController device)
+        {
+            StandIn.WaitFor(() => device.State == State.NewDevice && StandIn.Field<TelnetController>(device, "telnetController1").Authenticated);
+        }
+
         private void AssertErrorThenNone(Error error)
         {
             Start();
@@ -79,7 +84,7 @@ namespace SyriVel.Tests
                 Settings.Default["signupPassword"] = "s3cret";
                 App app = new App();
                 IController device = StandIn.Field<IController>(app, "device");
-                StandIn.WaitFor(() => device.State == State.NewDevice && StandIn.Field<TelnetController>(device, "telnetController1").Authenticated);
+                WaitForTelnetLogin(device);
                 StandIn.Field<ToolStripMenuItem>(app, "signupToolStripMenuItem").PerformClick();
                 StandIn.WaitFor(() => standin.Router.Commands.Length == 3, 30);
                 Assert.Equal(new[] { "sierra set --connection disconnect", "sierra set --usrpwd 1 user@calsazo s3cret", "sierra set --connection connect" }, standin.Router.Commands);
@@ -97,7 +102,7 @@ namespace SyriVel.Tests
             using (StandIn standin = new StandIn("127.0.0.33"))
             {
                 IController device = Start();
-                StandIn.WaitFor(() => device.State == State.NewDevice && StandIn.Field<TelnetController>(device, "telnetController1").Authenticated);
+                WaitForTelnetLogin(device);
                 device.DoSignup();
                 StandIn.WaitFor(() => standin.Router.Commands.Length == 2, 30);
                 Assert.Equal(new[] { "sierra set --connection disconnect", "sierra set --connection connect" }, standin.Router.Commands);

@@ -86,9 +86,13 @@ namespace SyriVel.Forms
             {
                 Finish(SignupState.Error, "Unable to load the signup portal: " + e.Url);
             }
-            else if (webBrowser1.Document.Body != null && webBrowser1.Document.Body.InnerText != null && webBrowser1.Document.Body.InnerText.Contains("[Entry]"))
+            else
             {
-                Finish(SignupState.Done, webBrowser1.Document.Body.InnerText);
+                String text = webBrowser1.Document.Body == null ? null : webBrowser1.Document.Body.InnerText;
+                if (text != null && text.Contains("[Entry]"))
+                {
+                    Finish(SignupState.Done, text);
+                }
             }
         }
 
