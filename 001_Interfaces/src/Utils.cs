@@ -78,7 +78,8 @@ namespace SyriVel
             if (revocation != null && revocation.ToString().Contains("1"))
             {
                 rkInternetSettings3.SetValue("CertificateRevocation", 0, RegistryValueKind.DWord);
-                _restoreregistry = true;
+                Settings.Default.restoreregistry = true; // Saved, so that a later run restores it when this one ends without RestoreRegistrySettings.
+                Settings.Default.Save();
             }
         }
 
@@ -86,10 +87,12 @@ namespace SyriVel
         public static void RestoreRegistrySettings()
         {
             //Restoration of settings, remove this if removing above settings
-            if (_restoreregistry)
+            if (Settings.Default.restoreregistry)
             {
                 RegistryKey rkInternetSettings3 = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings", RegistryKeyPermissionCheck.ReadWriteSubTree);
                 rkInternetSettings3.SetValue("CertificateRevocation", 1, RegistryValueKind.DWord);
+                Settings.Default.restoreregistry = false;
+                Settings.Default.Save();
             }
         }
 
@@ -148,6 +151,5 @@ namespace SyriVel
         public static char[] underscore = { '_' };
 
         public static string tempPath = Path.GetTempPath();
-        public static bool _restoreregistry = false;
     }
 }

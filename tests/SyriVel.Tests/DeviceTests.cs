@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using N3G9WBRouter;
 using SyriVel.Components;
@@ -72,6 +73,9 @@ namespace SyriVel.Tests
                 ListView list = StandIn.Field<ListView>(app, "listView1");
                 StandIn.WaitFor(() => StandIn.Bytes(tray.Icon).SequenceEqual(StandIn.Bytes(Resources.tray_icon_ok))
                     && list.Items.Cast<ListViewItem>().Any(item => item.SubItems[1].Text == Router.IMEI));
+                // A page without rows, such as the router's error page, empties the table.
+                typeof(N3G9WB).GetMethod("ProcessDHCPTable", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(device, new object[] { "<html><body>Error</body></html>" });
+                Assert.Equal(Resources.dhcptableheader + "</table>", device.DHCPTable);
             }
         }
 
@@ -106,6 +110,28 @@ namespace SyriVel.Tests
                 device.DoSignup();
                 StandIn.WaitFor(() => standin.Router.Commands.Length == 2, 30);
                 Assert.Equal(new[] { "sierra set --connection disconnect", "sierra set --connection connect" }, standin.Router.Commands);
+                // The portal's response stores what it holds; its empty credentials are refused too.
+                Signup signup = StandIn.Field<Signup>(device, "sgn1");
+                typeof(Signup).GetMethod("Finish", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(signup, new object[] { SignupState.Done, "[Entry]\r\nUsername=\r\nPassword=\r\nAPN=eltera.calsazo\r\n" });
+                Assert.Equal(State.Ready, device.State);
+                Assert.Equal("eltera.calsazo", Settings.Default.APN);
+                StandIn.WaitFor(() => standin.Router.Commands.Length > 2 && standin.Router.Commands.Last() == "sierra set --connection connect", 30);
+                Assert.DoesNotContain(standin.Router.Commands, command => command.Contains("--usrpwd"));
+            }
+        }
+
+        [Fact]
+        public void CommandsQueuedBeforeTheLoginAreSentAfterIt()
+        {
+            using (StandIn standin = new StandIn("127.0.0.38"))
+            using (TelnetController telnet = new TelnetController())
+            {
+                telnet.Username = Settings.Default.telnetusername;
+                telnet.Password = Settings.Default.telnetpassword;
+                TelnetCommand connect = new TelnetCommand("sierra set --connection connect", 0, "xxx", "");
+                telnet.Request(ref connect);
+                telnet.Connect("127.0.0.38");
+                StandIn.WaitFor(() => standin.Router.Commands.Length == 1);
             }
         }
 

@@ -65,6 +65,7 @@ namespace SyriVel.Components
                 if (e.Text.Contains(">"))
                 {
                     _authenticated = true;
+                    ProcessRequestQueue(); // Commands queued before the login.
                 }
             }
             else

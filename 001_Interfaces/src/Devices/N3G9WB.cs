@@ -326,27 +326,27 @@ namespace SyriVel.Devices
                 {
                     if (line.Contains("Username"))
                     {
-                        split = line.Split(Utils.equals, StringSplitOptions.RemoveEmptyEntries);
+                        split = line.Split(Utils.equals, StringSplitOptions.None);
                         CalsaZoUsername = split[1];
                     }
                     if (line.Contains("Password"))
                     {
-                        split = line.Split(Utils.equals, StringSplitOptions.RemoveEmptyEntries);
+                        split = line.Split(Utils.equals, StringSplitOptions.None);
                         CalsaZoPassword = split[1];
                     }
                     if (line.Contains("IMEI"))
                     {
-                        split = line.Split(Utils.equals, StringSplitOptions.RemoveEmptyEntries);
+                        split = line.Split(Utils.equals, StringSplitOptions.None);
                         Settings.Default.storedimei = split[1];
                     }
                     if (line.Contains("IMSI"))
                     {
-                        split = line.Split(Utils.equals, StringSplitOptions.RemoveEmptyEntries);
+                        split = line.Split(Utils.equals, StringSplitOptions.None);
                         Settings.Default.storedimsi = split[1];
                     }
                     if (line.Contains("APN"))
                     {
-                        split = line.Split(Utils.equals, StringSplitOptions.RemoveEmptyEntries);
+                        split = line.Split(Utils.equals, StringSplitOptions.None);
                         Settings.Default.APN = split[1];
                     }
                 }
@@ -954,6 +954,7 @@ namespace SyriVel.Devices
         private void ProcessDHCPTable(String html)
         {
             HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
+            doc.OptionEmptyCollection = true; // A page without rows, such as an error page, gives an empty table.
             doc.LoadHtml(html);
             HtmlNodeCollection rows = doc.DocumentNode.SelectNodes(".//tr");
             _dhcptableentries = 0;

@@ -295,6 +295,15 @@ namespace SyriVel.Properties
             set { this["upgradeSettings"] = value; }
         }
 
+        [UserScopedSetting]
+        [DebuggerNonUserCode]
+        [DefaultSettingValue("False")]
+        public bool restoreregistry
+        {
+            get { return (bool)this["restoreregistry"]; }
+            set { this["restoreregistry"] = value; }
+        }
+
         [ApplicationScopedSetting]
         [DebuggerNonUserCode]
         [DefaultSettingValue("http://www.calsazo.example/welcome/offers/")]
