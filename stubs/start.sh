@@ -4,7 +4,7 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build SyriVel.sln -nologo -v q
-out=001_Interfaces/bin/Debug/net48
+out=SyriVel/bin/Debug/net48
 # Host set-up under Mono. Windows always has the Run key; Mono's registry has it only once something creates it.
 mkdir -p ~/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run
 # The client's user settings, written where Mono's settings provider reads them, each at its default but for the device
@@ -19,7 +19,7 @@ mkdir -p "$dir"
     echo '<userSettings><SyriVel.Properties.Settings>'
     awk '/UserScopedSetting/ { user = 1 } /DefaultSettingValue/ { split($0, q, "\""); value = q[2] }
         /public / && user { print "<setting name=\"" $3 "\" serializeAs=\"String\"><value>" value "</value></setting>"; user = 0 }' \
-        001_Interfaces/src/Properties/Settings.Designer.cs |
+        SyriVel/src/Properties/Settings.Designer.cs |
         sed -e '/"lanipaddress"/s|<value>.*</value>|<value>127.0.0.1</value>|' -e '/"upgradeSettings"/s|True|False|'
     echo '</SyriVel.Properties.Settings></userSettings></configuration>'
 } > "$dir/user.config"
