@@ -70,14 +70,14 @@ namespace SyriVel
         {
             //Trusted Site on TMA so ignore error messages when connecting
 
-            RegistryKey rkInternetSettings = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings\ZoneMap\Domains\calsazo.example", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            RegistryKey rkInternetSettings2 = rkInternetSettings.CreateSubKey("register", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            rkInternetSettings2.SetValue("https", 1, RegistryValueKind.DWord);
-            RegistryKey rkInternetSettings3 = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings", RegistryKeyPermissionCheck.ReadWriteSubTree);
-            object revocation = rkInternetSettings3.GetValue("CertificateRevocation");
+            RegistryKey rkDomain = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings\ZoneMap\Domains\calsazo.example", RegistryKeyPermissionCheck.ReadWriteSubTree);
+            RegistryKey rkRegister = rkDomain.CreateSubKey("register", RegistryKeyPermissionCheck.ReadWriteSubTree);
+            rkRegister.SetValue("https", 1, RegistryValueKind.DWord);
+            RegistryKey rkInternetSettings = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings", RegistryKeyPermissionCheck.ReadWriteSubTree);
+            object revocation = rkInternetSettings.GetValue("CertificateRevocation");
             if (revocation != null && revocation.ToString().Contains("1"))
             {
-                rkInternetSettings3.SetValue("CertificateRevocation", 0, RegistryValueKind.DWord);
+                rkInternetSettings.SetValue("CertificateRevocation", 0, RegistryValueKind.DWord);
                 Settings.Default.restoreregistry = true; // Saved, so that a later run restores it when this one ends without RestoreRegistrySettings.
                 Settings.Default.Save();
             }
@@ -89,8 +89,8 @@ namespace SyriVel
             //Restoration of settings, remove this if removing above settings
             if (Settings.Default.restoreregistry)
             {
-                RegistryKey rkInternetSettings3 = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                rkInternetSettings3.SetValue("CertificateRevocation", 1, RegistryValueKind.DWord);
+                RegistryKey rkInternetSettings = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                rkInternetSettings.SetValue("CertificateRevocation", 1, RegistryValueKind.DWord);
                 Settings.Default.restoreregistry = false;
                 Settings.Default.Save();
             }

@@ -121,34 +121,34 @@ namespace VistaFX
 
 		public void SetSignal(int signal)
 		{
-			string iconNumber = "CMsignl00.png";
+			string iconName = "CMsignl00.png";
 
 			switch(signal)
 			{
 				case 0:
-					iconNumber = "CMsignl00.png";
+					iconName = "CMsignl00.png";
 					break;
 				case 1:
-					iconNumber = "CMsignl01.png";
+					iconName = "CMsignl01.png";
 					break;
 				case 2:
-					iconNumber = "CMsignl02.png";
+					iconName = "CMsignl02.png";
 					break;
 				case 3:
-					iconNumber = "CMsignl03.png";
+					iconName = "CMsignl03.png";
 					break;
 				case 4:
-					iconNumber = "CMsignl04.png";
+					iconName = "CMsignl04.png";
 					break;
 				case 5:
-					iconNumber = "CMsignl05.png";
+					iconName = "CMsignl05.png";
 					break;
 			}
 
 			try
 			{
 				Assembly curassm = System.Reflection.Assembly.GetExecutingAssembly();
-				Stream imageStream = (Stream)curassm.GetManifestResourceStream(iconNumber);
+				Stream imageStream = (Stream)curassm.GetManifestResourceStream(iconName);
 
 				BitmapImage image = new BitmapImage();
 				image.BeginInit();

@@ -91,9 +91,9 @@ namespace SyriVel.Components
                 {
                     if (s.Contains(_tcmd.Tag))
                     {
-                        string[] s2 = s.Split(Utils.space, StringSplitOptions.RemoveEmptyEntries);
-                        logger.Trace(s2[1]);
-                        _tcmd.Response = s2[1];
+                        string[] parts = s.Split(Utils.space, StringSplitOptions.RemoveEmptyEntries);
+                        logger.Trace(parts[1]);
+                        _tcmd.Response = parts[1];
                     }
                 }
             }

@@ -61,7 +61,7 @@ namespace SyriVel.Devices
 
         public N3G9WB() 
         { 
-            UgradeSettings();
+            UpgradeSettings();
             InitializeComponent();
             InitWebClients();
         }
@@ -69,7 +69,7 @@ namespace SyriVel.Devices
         public N3G9WB(IContainer container)
         {
             container.Add(this);
-            UgradeSettings();
+            UpgradeSettings();
             InitializeComponent();
             InitWebClients();
         }
@@ -104,7 +104,7 @@ namespace SyriVel.Devices
 
         #region Helpers
 
-        private void UgradeSettings()
+        private void UpgradeSettings()
         {
             if (Settings.Default.upgradeSettings)
             {
