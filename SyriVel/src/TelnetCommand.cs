@@ -55,7 +55,7 @@ namespace SyriVel
 
         public TelnetCommand(StringCollection stringCollection)
         {
-            _command = stringCollection[0] + "\n"; ;
+            _command = stringCollection[0] + "\n";
             _delay = Convert.ToInt32(stringCollection[1]);
             _tag = stringCollection[2];
             _default = stringCollection[3];

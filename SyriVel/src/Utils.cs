@@ -16,8 +16,7 @@ namespace SyriVel
             {
                 ObjectQuery objectQuery = new ObjectQuery("select * from Win32_NetworkAdapter where NetConnectionStatus=2");
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher(objectQuery);
-                int numact = searcher.Get().Count;
-                return numact;
+                return searcher.Get().Count;
             }
             else
             {
@@ -44,7 +43,7 @@ namespace SyriVel
 
             if (runatstartup == true)
             {
-                rkApp.SetValue(Resources.appName, Application.ExecutablePath.ToString());
+                rkApp.SetValue(Resources.appName, Application.ExecutablePath);
             }
             else
             {

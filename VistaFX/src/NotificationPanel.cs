@@ -147,8 +147,7 @@ namespace VistaFX
 
 			try
 			{
-				Assembly curassm = System.Reflection.Assembly.GetExecutingAssembly();
-				Stream imageStream = (Stream)curassm.GetManifestResourceStream(iconName);
+				Stream imageStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(iconName);
 
 				BitmapImage image = new BitmapImage();
 				image.BeginInit();

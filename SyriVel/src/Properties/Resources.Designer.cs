@@ -23,8 +23,7 @@ namespace SyriVel.Properties
             {
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    ResourceManager temp = new ResourceManager("SyriVel.Properties.Resources", typeof(Resources).Assembly);
-                    resourceMan = temp;
+                    resourceMan = new ResourceManager("SyriVel.Properties.Resources", typeof(Resources).Assembly);
                 }
                 return resourceMan;
             }
